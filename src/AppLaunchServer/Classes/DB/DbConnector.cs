@@ -9,8 +9,8 @@ namespace AppLaunchServer.Classes.DB
     {
 		#region	Constants
 
-		private const string kDBSchema = @"Data\AppLaunchSchema.xsd";
-		private const string kDBFilename = @"Data\AppLaunchData.xml";
+		private const string kDBSchema = @"Data/AppLaunchSchema.xsd";
+		private const string kDBFilename = @"Data/AppLaunchData.xml";
 
 		#endregion
 
