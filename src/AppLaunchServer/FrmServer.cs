@@ -71,7 +71,7 @@ namespace AppLaunchServer
             TcpListener listener = (TcpListener)result.AsyncState;
             try
             {
-                Client client = new Client(listener.EndAcceptTcpClient(result), _dbConnector);
+                Client client = new Client(listener.EndAcceptTcpClient(result), _dbConnector, this);
                 lock (_clients)
                 {
                     _clients.Add(client);

@@ -1,9 +1,13 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
+using AppLaunchServer.Classes;
+using AppLaunchServer.Classes.DB;
 using AppLaunchServer.Properties;
 using Xunit;
 
@@ -53,6 +57,35 @@ namespace AppLaunchServer.Tests
             return form;
         }
 
+        internal static byte[] ReadExactly(NetworkStream stream, int count)
+        {
+            byte[] data = new byte[count];
+            for (int read = 0; read < count; )
+            {
+                int chunk = stream.Read(data, read, count - read);
+                Assert.NotEqual(0, chunk);
+                read += chunk;
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// Sends the requests in one write and returns the data of each reply, after checking its opcode
+        /// </summary>
+        internal static byte[][] Ask(TcpClient device, byte opcode, params byte[][] requests)
+        {
+            NetworkStream stream = device.GetStream();
+            device.ReceiveTimeout = 5000;
+            byte[] all = requests.Select(data => Util.SetMessageData(opcode, data)).Aggregate((first, second) => Util.AppendData(first, second));
+            stream.Write(all, 0, all.Length);
+            return requests.Select(request =>
+            {
+                byte[] header = ReadExactly(stream, 5);
+                Assert.Equal(opcode, header[0]);
+                return ReadExactly(stream, (int)BitConverter.ToUInt32(header, 1));
+            }).ToArray();
+        }
+
         [Fact]
         public void StartRefusesAMissingOrBadOrBusyPort()
         {
@@ -71,19 +104,68 @@ namespace AppLaunchServer.Tests
         }
 
         [Fact]
-        public void StartedServerAcceptsADeviceUntilStopped()
+        public void DeviceGetsTheEnabledProgramsUntilStopped()
         {
+            ConfigurationTests.SaveApps(new DBApps { Name = "Écrire", Url = "/a.exe", Icon = ConfigurationTests.Png, Enabled = true },
+                new DBApps { Name = "Off", Url = "/b.exe", Enabled = false }, new DBApps { Name = "C", Url = "/c.exe", Enabled = true });
             int port = FreePort();
             using (FrmServer form = StartServer(port.ToString()))
             using (TcpClient device = new TcpClient("127.0.0.1", port))
             {
                 Assert.Equal(new[] { Resources.ServerStarted }, Log(form));
-                Thread.Sleep(500);
+                byte[][] replies = Ask(device, Client.kOpcodeList, new byte[] { 0 }, new byte[] { 0 });
+                Assert.Equal(replies[0], replies[1]);
+
+                BinaryReader reader = new BinaryReader(new MemoryStream(replies[0]));
+                Assert.Equal(2, reader.ReadInt32());
+                Assert.Equal(1, reader.ReadInt32());
+                Assert.Equal("Écrire", System.Text.Encoding.UTF8.GetString(reader.ReadBytes(reader.ReadInt32())));
+                Assert.Equal(ConfigurationTests.Png, reader.ReadBytes(reader.ReadInt32()));
+                Assert.Equal(3, reader.ReadInt32());
+                Assert.Equal("C", System.Text.Encoding.UTF8.GetString(reader.ReadBytes(reader.ReadInt32())));
+                Assert.Equal(0, reader.ReadInt32());
+
                 Click(form, "bttnStop");
                 Assert.Equal(Resources.ServerStopped, Log(form).Last());
-                device.ReceiveTimeout = 5000;
                 Assert.Equal(0, device.GetStream().Read(new byte[1], 0, 1));
             }
+        }
+
+        [Fact]
+        public void DeviceLaunchesOnlyAnEnabledProgram()
+        {
+            string program = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            File.WriteAllText(program, "#!/bin/sh\ntouch \"$0.ran\"\n");
+            Process.Start("chmod", "+x " + program).WaitForExit();
+            ConfigurationTests.SaveApps(new DBApps { Name = "On", Url = program, Enabled = true }, new DBApps { Name = "Off", Url = program, Enabled = false });
+            int port = FreePort();
+            using (FrmServer form = StartServer(port.ToString()))
+            using (TcpClient device = new TcpClient("127.0.0.1", port))
+            {
+                byte[][] replies = Ask(device, Client.kOpcodeLaunch, BitConverter.GetBytes(2), BitConverter.GetBytes(7), BitConverter.GetBytes(1));
+                Assert.Equal(new[] { new byte[] { 0 }, new byte[] { 0 }, new byte[] { 1 } }, replies);
+                WaitFor(() => File.Exists(program + ".ran"));
+            }
+            File.Delete(program);
+            File.Delete(program + ".ran");
+        }
+
+        [Fact]
+        public void ReceiveBufferJoinsASplitMessageAndSeparatesTwoInOneRead()
+        {
+            byte[] first = Util.SetMessageData(Client.kOpcodeLaunch, new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 });
+            byte[] second = Util.SetMessageData(Client.kOpcodeList, new byte[] { 9 });
+            ReceiveBuffer buffer = new ReceiveBuffer(null);
+
+            Assert.Null(buffer.Append(first.Take(7).ToArray()));
+            Assert.False(buffer.isCompleted);
+            Assert.Equal(second, buffer.Append(first.Skip(7).Concat(second).ToArray()));
+            Assert.True(buffer.isCompleted);
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, buffer.buffer);
+
+            Assert.Null(buffer.Append(second));
+            Assert.Equal(Client.kOpcodeList, buffer.opcode);
+            Assert.Equal(new byte[] { 9 }, buffer.buffer);
         }
     }
 }
