@@ -5,14 +5,18 @@ using System.Net.Sockets;
 using System.Windows.Forms;
 using AppLaunchServer.Classes;
 using AppLaunchServer.Classes.DB;
+using Makaretu.Dns;
 
 namespace AppLaunchServer
 {
     public partial class FrmServer : Form
     {
+        private const string kServiceType = "_applaunch._tcp";
+
         private DbConnector _dbConnector = new DbConnector();
         private TcpListener _listener;
         private List<Client> _clients = new List<Client>();
+        private ServiceDiscovery _serviceDiscovery;
 
         public FrmServer()
         {
@@ -63,6 +67,16 @@ namespace AppLaunchServer
                 bttnStart.Enabled = false;
                 bttnStop.Enabled = true;
                 Log(Properties.Resources.ServerStarted);
+
+                try
+                {
+                    _serviceDiscovery = new ServiceDiscovery();
+                    _serviceDiscovery.Advertise(new ServiceProfile(Environment.MachineName, kServiceType, port));
+                }
+                catch (Exception)
+                {
+                    Log(Properties.Resources.ErrorBonjourNotAvailable);
+                }
             }
         }
 
@@ -91,6 +105,12 @@ namespace AppLaunchServer
                 try
                 {
                     _listener.Stop();
+                    if (_serviceDiscovery != null)
+                    {
+                        _serviceDiscovery.Unadvertise();
+                        _serviceDiscovery.Dispose();
+                        _serviceDiscovery = null;
+                    }
                     lock (_clients)
                     {
                         foreach (Client client in _clients)

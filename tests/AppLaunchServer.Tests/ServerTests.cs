@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using AppLaunchServer.Classes;
 using AppLaunchServer.Classes.DB;
 using AppLaunchServer.Properties;
+using Makaretu.Dns;
 using Xunit;
 
 namespace AppLaunchServer.Tests
@@ -148,6 +149,25 @@ namespace AppLaunchServer.Tests
             }
             File.Delete(program);
             File.Delete(program + ".ran");
+        }
+
+        [Fact]
+        public void StartedServerIsFoundByBonjour()
+        {
+            int port = FreePort();
+            using (FrmServer form = StartServer(port.ToString()))
+            using (ServiceDiscovery query = new ServiceDiscovery())
+            {
+                int found = 0;
+                query.ServiceInstanceDiscovered += (sender, e) =>
+                {
+                    SRVRecord service = e.Message.Answers.Concat(e.Message.AdditionalRecords).OfType<SRVRecord>().FirstOrDefault();
+                    found = (service != null) ? service.Port : found;
+                };
+                query.QueryServiceInstances("_applaunch._tcp");
+                WaitFor(() => found == port);
+                Assert.Equal(new[] { Resources.ServerStarted }, Log(form));
+            }
         }
 
         [Fact]
