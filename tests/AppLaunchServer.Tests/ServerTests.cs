@@ -114,7 +114,7 @@ namespace AppLaunchServer.Tests
             using (TcpClient device = new TcpClient("127.0.0.1", port))
             {
                 Assert.Equal(new[] { Resources.ServerStarted }, Log(form));
-                byte[][] replies = Ask(device, Client.kOpcodeList, new byte[] { 0 }, new byte[] { 0 });
+                byte[][] replies = Ask(device, Client.kOpcodeList, new byte[] { 0 }, new byte[0]);
                 Assert.Equal(replies[0], replies[1]);
 
                 BinaryReader reader = new BinaryReader(new MemoryStream(replies[0]));
@@ -178,8 +178,9 @@ namespace AppLaunchServer.Tests
             ReceiveBuffer buffer = new ReceiveBuffer(null);
 
             Assert.Null(buffer.Append(first.Take(7).ToArray()));
+            Assert.Null(buffer.Append(first.Skip(7).Take(3).ToArray()));
             Assert.False(buffer.isCompleted);
-            Assert.Equal(second, buffer.Append(first.Skip(7).Concat(second).ToArray()));
+            Assert.Equal(second, buffer.Append(first.Skip(10).Concat(second).ToArray()));
             Assert.True(buffer.isCompleted);
             Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, buffer.buffer);
 

@@ -43,7 +43,7 @@ namespace AppLaunchServer.Classes
 			uint position = 0;
 			lock(_lock) {
 				
-				if (data.Length > 5) {
+				if (data.Length >= ((opcode == 0 || isCompleted) ? 5 : 1)) {
 					if (isCompleted)
 						Reset();
 					if (opcode == 0) {
