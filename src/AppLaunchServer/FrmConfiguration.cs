@@ -54,7 +54,10 @@ namespace AppLaunchServer
                         }
                     }
 
-                    _dbConnector.DBSubmitChanges();
+                    if (!_dbConnector.DBSubmitChanges())
+                    {
+                        MessageBox.Show(Properties.Resources.ErrorSavingData);
+                    }
                     RefreshList();
                 }
 
@@ -75,7 +78,10 @@ namespace AppLaunchServer
                     }
                 }
 
-                _dbConnector.DBSubmitChanges();
+                if (!_dbConnector.DBSubmitChanges())
+                {
+                    MessageBox.Show(Properties.Resources.ErrorSavingData);
+                }
                 RefreshList();
                 panelWarning.Visible = true;
             }
@@ -97,7 +103,10 @@ namespace AppLaunchServer
                 if (_dbConnector != null)
                 {
                     _dbConnector.DBAppsInsertOrUpdate(tmp);
-                    _dbConnector.DBSubmitChanges();
+                    if (!_dbConnector.DBSubmitChanges())
+                    {
+                        MessageBox.Show(Properties.Resources.ErrorSavingData);
+                    }
                 }
             }
 

@@ -49,7 +49,7 @@ namespace AppLaunchServer.Tests
             a.Enabled = false;
             db.DBAppsInsertOrUpdate(a);
             db.DBAppsRemove(db.GetDbApps()[1]);
-            db.DBSubmitChanges();
+            Assert.True(db.DBSubmitChanges());
 
             DbConnector reread = new DbConnector();
             DBApps saved = Assert.Single(reread.GetDbApps());
@@ -61,6 +61,13 @@ namespace AppLaunchServer.Tests
             // A program added after the restart gets an id of its own
             reread.DBAppsInsertOrUpdate(new DBApps { Name = "C", Url = "/c.exe" });
             Assert.Equal(2, reread.GetDbApps().Select(app => app.Id).Distinct().Count());
+
+            // A data file that can't be written is reported
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "AppLaunchData.xml");
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            Assert.False(reread.DBSubmitChanges());
+            Directory.Delete(file);
         }
 
         [Fact]

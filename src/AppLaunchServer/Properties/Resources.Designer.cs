@@ -121,6 +121,15 @@ namespace AppLaunchServer.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Error: Could not save the list of programs..
+        /// </summary>
+        internal static string ErrorSavingData {
+            get {
+                return ResourceManager.GetString("ErrorSavingData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Error: Could not start listening for connections..
         /// </summary>
         internal static string ErrorStartingServer {

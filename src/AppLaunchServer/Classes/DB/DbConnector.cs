@@ -92,14 +92,16 @@ namespace AppLaunchServer.Classes.DB
 				int er = 0;
 			}
 		}
-		public void DBSubmitChanges()
+		public bool DBSubmitChanges()
 		{
 			try {
 				_dataset.WriteXml(AppDomain.CurrentDomain.BaseDirectory + kDBFilename);
+				return true;
 			}
 			catch (Exception ex) {
 				int er = 0;
 			}
+			return false;
 		}
 		public List<DBApps> GetDbApps()
 		{
