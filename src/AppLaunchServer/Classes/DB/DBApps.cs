@@ -61,8 +61,7 @@ namespace AppLaunchServer.Classes.DB
 					if (!row["Enabled"].Equals(DBNull.Value))
 						Enabled = (bool)row["Enabled"];
 				}
-				catch (Exception ex) {
-					int er = 0;
+				catch (Exception) {
 				}
 			}
 		}
@@ -82,8 +81,7 @@ namespace AppLaunchServer.Classes.DB
 					row["Icon"] = Icon;
 					row["Enabled"] = Enabled;
 				}
-				catch (Exception ex) {
-					int er = 0;
+				catch (Exception) {
 				}
 			}
 		}

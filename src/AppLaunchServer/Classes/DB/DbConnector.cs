@@ -36,8 +36,7 @@ namespace AppLaunchServer.Classes.DB
 					_dataset.WriteXml(AppDomain.CurrentDomain.BaseDirectory + kDBFilename);
 				}
 			}
-			catch (Exception ex) {
-				int er = 0;
+			catch (Exception) {
 			}
 		}
 		#endregion
@@ -64,8 +63,7 @@ namespace AppLaunchServer.Classes.DB
 						}
 					}
 				}
-				catch (Exception ex) {
-					int er = 0;
+				catch (Exception) {
 				}
 			}
 		}
@@ -78,8 +76,7 @@ namespace AppLaunchServer.Classes.DB
 						_dataset.Tables[DBApps.kTableName].Rows.Remove(row);
 					}
 				}
-				catch (Exception ex) {
-					int er = 0;
+				catch (Exception) {
 				}
 			}
 		}
@@ -88,8 +85,7 @@ namespace AppLaunchServer.Classes.DB
 			try {
 				_dataset.Tables[DBApps.kTableName].Rows.Clear();
 			}
-			catch (Exception ex) {
-				int er = 0;
+			catch (Exception) {
 			}
 		}
 		public bool DBSubmitChanges()
@@ -98,8 +94,7 @@ namespace AppLaunchServer.Classes.DB
 				_dataset.WriteXml(AppDomain.CurrentDomain.BaseDirectory + kDBFilename);
 				return true;
 			}
-			catch (Exception ex) {
-				int er = 0;
+			catch (Exception) {
 			}
 			return false;
 		}
