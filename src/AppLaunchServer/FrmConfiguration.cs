@@ -97,12 +97,12 @@ namespace AppLaunchServer
             BetterListViewItem item = eventArgs.Item;
             if ((item != null) && (item.Tag != null) && (item.Tag.GetType() == typeof(DBApps)))
             {
-                DBApps tmp = (DBApps)item.Tag;
-                tmp.Enabled = item.Checked;
+                DBApps app = (DBApps)item.Tag;
+                app.Enabled = item.Checked;
 
                 if (_dbConnector != null)
                 {
-                    _dbConnector.DBAppsInsertOrUpdate(tmp);
+                    _dbConnector.DBAppsInsertOrUpdate(app);
                     if (!_dbConnector.DBSubmitChanges())
                     {
                         MessageBox.Show(Properties.Resources.ErrorSavingData);
@@ -161,9 +161,9 @@ namespace AppLaunchServer
                     }
 
                     //Set the sub-folders
-                    foreach (DirectoryInfo fi in directories)
+                    foreach (DirectoryInfo subFolder in directories)
                     {
-                        List<DBApps> subApps = IterateFolder(fi.FullName, nCount + 1);
+                        List<DBApps> subApps = IterateFolder(subFolder.FullName, nCount + 1);
                         foreach (DBApps app in subApps)
                         {
                             apps.Add(app);

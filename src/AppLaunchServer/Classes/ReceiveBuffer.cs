@@ -38,7 +38,7 @@ namespace AppLaunchServer.Classes
 		public byte[] Append(byte[] data)
 		{			
 			byte[] remaining = null;
-			uint from_buffer = 0;
+			uint dataLength = 0;
 			uint append = 0;
 			uint position = 0;
 			lock(_lock) {
@@ -48,11 +48,11 @@ namespace AppLaunchServer.Classes
 						Reset();
 					if (opcode == 0) {
 						opcode = data[0];
-						from_buffer = BitConverter.ToUInt32(data, 1);
+						dataLength = BitConverter.ToUInt32(data, 1);
 						position = 5;
 					}
-					if (from_buffer > 0 && length == 0)
-						length = from_buffer;
+					if (dataLength > 0 && length == 0)
+						length = dataLength;
 					append = (uint)data.Length - position;
 					var total = (uint)(buffer != null ? buffer.Length : 0);
 					append = (append + total) > length ? (length - total) : append;
